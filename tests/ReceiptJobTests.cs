@@ -108,7 +108,7 @@ namespace JSON_PRINT.Tests
         public Shop(params (string name, string text)[] files)
         {
             Directory.CreateDirectory(dir);
-            foreach (var file in new[] { "JSON_PRINT.exe", "Newtonsoft.Json.dll", "company.txt" })
+            foreach (var file in new[] { "JSON_PRINT.exe", "Newtonsoft.Json.dll", "System.Management.dll", "company.txt" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), PathOf(file));
             foreach (var file in files)
                 Write(file.name, file.text);
