@@ -13,7 +13,7 @@ out=/var/spool/cups-pdf/receipts
 sed -i -E "s|^#?Out .*|Out $out|; s|^#?AnonDirName .*|AnonDirName $out|; s|^#?Label .*|Label 2|; s|^#?UserUMask .*|UserUMask 0022|" /etc/cups/cups-pdf.conf
 mkdir -p "$out"
 pgrep -x cupsd > /dev/null || cupsd
-for i in $(seq 30); do lpstat -r > /dev/null 2>&1 && break; sleep 1; done
+for i in $(seq 30); do LC_ALL=C lpstat -r 2> /dev/null | grep -q "scheduler is running" && break; sleep 1; done
 lpadmin -p receipt -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd -D "SII IFD00x (3inch)"
 lpadmin -d receipt
 cupsenable receipt
