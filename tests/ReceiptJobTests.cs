@@ -112,10 +112,11 @@ namespace JSON_PRINT.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), PathOf(file));
             foreach (var file in files)
                 Write(file.name, file.text);
-            program = Process.Start(new ProcessStartInfo("mono", "JSON_PRINT.exe") { WorkingDirectory = dir, UseShellExecute = false });
-            Printer.WaitFor(() => Directory.Exists(PathOf("Test")), "the program to load");
+            program = Process.Start(new ProcessStartInfo("mono", "JSON_PRINT.exe") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true });
+            Printer.WaitFor(() => Directory.Exists(PathOf("Test")) || program.HasExited, "the program to load");
+            if (program.HasExited)
+                throw new InvalidOperationException("the program exited: " + program.StandardError.ReadToEnd());
             Thread.Sleep(1000); // Form4_Load makes Test before it records the files' times
-
         }
 
         public string PathOf(string name) => Path.Combine(dir, name);
