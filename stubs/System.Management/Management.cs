@@ -58,8 +58,9 @@ namespace System.Management
                     printer.Properties["WorkOffline"] = line.Contains(" disabled since ");
                     printers.Add(printer);
                 }
-                else if (printer != null && line.Trim().StartsWith("Description: ") && line.Trim().Length > "Description: ".Length)
+                else if (printer != null && line.Trim().StartsWith("Description: "))
                 {
+                    // An empty description trims to "Description:", so the queue keeps its name.
                     printer.Properties["Name"] = line.Trim().Substring("Description: ".Length);
                 }
             }
