@@ -112,8 +112,9 @@ namespace JSON_PRINT
             scope.Connect();
             string str = "";
 
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Printer");
-            foreach (ManagementObject queryObj in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Printer"))
+            using (ManagementObjectCollection printers = searcher.Get())
+            foreach (ManagementObject queryObj in printers)
             {
                 str = queryObj["Name"].ToString().ToLower();
                 // Names are compared in lower case, so only these two printers are checked,

@@ -27,16 +27,19 @@ namespace JSON_PRINT
                 if (ch[i] == '"' && ch[i + 1] == 'n' && ch[i + 2] == 'a' && ch[i + 3] == 'm' && ch[i + 4] == 'e' &&
                     ch[i + 5] == '"' && ch[i + 6] == ':')
                 {
-                    // The value runs from the colon to the next comma; names get a wider
-                    // 1500-character search window than the other keys.
+                    // The value runs from the colon to the next comma outside its quotes, or to the
+                    // end of the text; names get a wider 1500-character search window than the
+                    // other keys.
+                    bool inquote = false;
                     for (int j = i + 6; j < i + 6 + 1500; j++)
                     {
-                        if (ch[j] == ',')
+                        if (j == ch.Length || (ch[j] == ',' && !inquote))
                         {
                             arrname[indname] = _clean(ch.Substring(i + 6, j - i - 6));
                             indname++;
                             break;
                         }
+                        if (ch[j] == '"') inquote = !inquote;
                     }
                 }
                 else if (ch[i] == '"' && ch[i + 1] == 'q' && ch[i + 2] == 't' && ch[i + 3] == 'y' && ch[i + 4] == '"' &&
@@ -44,7 +47,7 @@ namespace JSON_PRINT
                 {
                     for (int j = i + 5; j < i + 500 + 5; j++)
                     {
-                        if (ch[j] == ',')
+                        if (j == ch.Length || ch[j] == ',')
                         {
                             arrqty[indqty] = _clean(ch.Substring(i + 5, j - i - 5));
                             indqty++;
@@ -58,7 +61,7 @@ namespace JSON_PRINT
                 {
                     for (int j = i + 10; j < i + 500 + 10; j++)
                     {
-                        if (ch[j] == ',')
+                        if (j == ch.Length || ch[j] == ',')
                         {
                             arrprice[indprice] = _clean(ch.Substring(i + 10, j - i - 10));
                             indprice++;

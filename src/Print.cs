@@ -61,9 +61,9 @@ namespace JSON_PRINT
                 string company_header = "";
                 cd = fn.readdata(Application.StartupPath + "\\company.txt");
            
-                // errval is left at 2 while a parse is running and set to 3 after it succeeds, so
-                // a value of 2 returned from print() shows that a JSON read or parse threw. The
-                // catch below does not reset it.
+                // errval is left at 2 while a parse is running and set to 3 after it succeeds; the
+                // catch below sets it back to 2, so a value of 2 returned from print() shows that a
+                // JSON read, a parse or the drawing of the page threw.
                 errval = 2;
 
                 Itemsparser ip = new Itemsparser();
@@ -224,10 +224,10 @@ namespace JSON_PRINT
                         {
                             graphics.DrawString(ip.arrname[i].Substring(0, 25), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             // Quantity and amount share the item's Y position and are placed in
-                            // columns by left-padding to 50 and 73 characters. This lines up only
-                            // with the receipt printer's font widths.
+                            // columns by left-padding to 50 and, after a leading space, 73 characters.
+                            // This lines up only with the receipt printer's font widths.
                             graphics.DrawString(ip.arrqty[i].PadLeft(50), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
-                            graphics.DrawString(trunc(ip.arrprice[i], 2).PadLeft(73), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
+                            graphics.DrawString(" " + trunc(ip.arrprice[i], 2).PadLeft(73), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             Offset = Offset + 20;
                             readv = ip.arrname[i];
                             
@@ -238,8 +238,8 @@ namespace JSON_PRINT
                         {
                             graphics.DrawString(ip.arrname[i], new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             graphics.DrawString(ip.arrqty[i].PadLeft(50), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
-                            // The extra leading space keeps short-name rows in line with the
-                            // wrapped rows above. Changing either one moves the amount column.
+                            // The same leading space as on the wrapped rows above keeps the amount
+                            // column in line. Changing either one moves the amount column.
                             graphics.DrawString(" " + trunc(ip.arrprice[i], 2).PadLeft(73), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             Offset = Offset + 20;
                         }
@@ -487,6 +487,7 @@ namespace JSON_PRINT
             }
             catch (Exception ex)
             {
+                errval = 2;
                 if (!System.IO.Directory.Exists(Application.StartupPath + "/Failed"))
                 {
                     System.IO.Directory.CreateDirectory(Application.StartupPath + "/Failed");

@@ -14,7 +14,7 @@ namespace JSON_PRINT.Tests
     public class PrintercheckTests
     {
         [Fact]
-        public void Printercheck_prints_when_the_receipt_printer_is_up_and_reports_1_when_it_is_disabled()
+        public void Printercheck_prints_when_the_receipt_printer_is_up_reports_1_when_it_is_disabled_and_2_when_the_page_fails()
         {
             string folder = Application.StartupPath;
             string[] written = { "company.txt", "bill.txt", "Log", "Start", "Failed" };
@@ -31,6 +31,13 @@ namespace JSON_PRINT.Tests
                 Printer.Run("cupsdisable", "receipt");
                 form.printercheck();
                 Assert.Equal(1, Form4.errval);
+                Assert.Single(File.ReadAllLines(Path.Combine(folder, "Log", "Log.txt")));
+
+                // A page that throws while drawing (an empty amount) is reported as failed, not 3.
+                Printer.Run("cupsenable", "receipt");
+                File.WriteAllText(Path.Combine(folder, "bill.txt"), ReceiptJobTests.Bill.Replace(@"""due_amount"": ""174""", @"""due_amount"": """""));
+                Printer.Next(() => form.printercheck());
+                Assert.Equal(2, Form4.errval);
                 Assert.Single(File.ReadAllLines(Path.Combine(folder, "Log", "Log.txt")));
             }
             finally

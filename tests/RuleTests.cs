@@ -25,6 +25,12 @@ namespace JSON_PRINT.Tests
             Assert.Equal(new[] { "40.5", "125.456" }, ip.arrprice.Take(ip.indprice));
             Assert.Equal(3, ip.min(4, 3, 5));
             Assert.Equal(1, ip.min(2, 3, 1));
+
+            // A comma inside a name, and a last key with no comma after it in the text.
+            ip = new Itemsparser();
+            ip.parseitems(@"{""z18"": [{""name"": ""Tea, large"", ""qty"": ""1"", ""subTotal"": ""20""}]}");
+            Assert.Equal("Tea, large", ip.arrname[0]);
+            Assert.Equal("20", ip.arrprice[0]);
         }
     }
 }

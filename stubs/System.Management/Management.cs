@@ -25,7 +25,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         readonly string query;
 
@@ -33,6 +33,9 @@ namespace System.Management
         {
             query = queryString;
         }
+
+        /// <summary>Nothing to release: the stand-in holds no WMI connection.</summary>
+        public void Dispose() { }
 
         public ManagementObjectCollection Get()
         {
@@ -68,7 +71,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable<ManagementObject>
+    public class ManagementObjectCollection : IEnumerable<ManagementObject>, IDisposable
     {
         readonly List<ManagementObject> objects;
 
@@ -80,6 +83,8 @@ namespace System.Management
         public IEnumerator<ManagementObject> GetEnumerator() => objects.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public void Dispose() { }
     }
 
     public class ManagementObject
