@@ -23,10 +23,7 @@ namespace JSON_PRINT
 
         public int print()
         {
-            PrintDialog printDialog = new PrintDialog(); 
             pdoc = new PrintDocument();
-            PrinterSettings ps1 = new PrinterSettings();
-            Font font1 = new Font("", 15);
             pdoc.PrintPage += new PrintPageEventHandler(pdoc_PrintPage);
             pdoc.Print();
             // PrintDocument.Print raises PrintPage and returns after the page handler has run, so
@@ -46,14 +43,10 @@ namespace JSON_PRINT
                 }
 
                 Graphics graphics = e.Graphics;
-                Font font = new Font("", 8);
-
-                float fontHeight = font.GetHeight();
 
                 int startX = 0;
                 int startY = 0;
                 int Offset = 0;
-                string readv;
                 func fn = new func();
 
                 string cd = "";
@@ -143,8 +136,7 @@ namespace JSON_PRINT
                         Offset = Offset + 20;
                         // Builds the amount label from the transaction type, with the first letter
                         // of each space-separated word in upper case and the rest in lower case.
-                        var chaine = CharsToTitleCase(cs.txn_type);
-                        string result = new string(chaine.ToArray());
+                        string result = new string(CharsToTitleCase(cs.txn_type).ToArray());
                         graphics.DrawString(result + " Amount: " + cs.amount, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                         Offset = Offset + 20;
 
@@ -229,9 +221,7 @@ namespace JSON_PRINT
                             graphics.DrawString(ip.arrqty[i].PadLeft(50), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             graphics.DrawString(" " + trunc(ip.arrprice[i], 2).PadLeft(73), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             Offset = Offset + 20;
-                            readv = ip.arrname[i];
-                            
-                            graphics.DrawString(readv.Substring(25), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
+                            graphics.DrawString(ip.arrname[i].Substring(25), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             Offset = Offset + 20;
                         }
                         else
@@ -485,7 +475,7 @@ namespace JSON_PRINT
                 savetotext(Application.StartupPath + "/Log/Log.txt", company_header);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 errval = 2;
                 if (!System.IO.Directory.Exists(Application.StartupPath + "/Failed"))
