@@ -50,8 +50,8 @@ namespace JSON_PRINT
                 func fn = new func();
 
                 string cd = "";
-                string companyinfo = "";
-                string company_header = "";
+                string cardsaledata = "";
+                string logline = "";
                 cd = fn.readdata(Application.StartupPath + "\\company.txt");
            
                 // errval is left at 2 while a parse is running and set to 3 after it succeeds; the
@@ -96,11 +96,11 @@ namespace JSON_PRINT
 
                     errval = 3;
 
-                    companyinfo = fn.readdata(Application.StartupPath + "\\card_sale.txt");
+                    cardsaledata = fn.readdata(Application.StartupPath + "\\card_sale.txt");
 
                     errval = 2;
 
-                    cs = JsonConvert.DeserializeObject<card_sale>(companyinfo);
+                    cs = JsonConvert.DeserializeObject<card_sale>(cardsaledata);
 
                     errval = 3;
 
@@ -115,7 +115,7 @@ namespace JSON_PRINT
 
                     // One comma-separated log line per print. Commas inside fields are not
                     // escaped, and DateTime.Now uses the machine's culture format.
-                    company_header = "" + "Cardsale" + "," + cs.bill + "," + cs.time + "," + System.DateTime.Now + "," + cs.amount;
+                    logline = "" + "Cardsale" + "," + cs.bill + "," + cs.time + "," + System.DateTime.Now + "," + cs.amount;
 
                     graphics.DrawString("Invoice No. : " + pad(cs.bill,7) + "                   Partner: " + k.staff_id, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
@@ -193,7 +193,7 @@ namespace JSON_PRINT
                     graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
 
-                    company_header = "" + "Bill" + "," + k.bill + "," + k.time.created.ToString() + "," + System.DateTime.Now + "," + k.due_amount;
+                    logline = "" + "Bill" + "," + k.bill + "," + k.time.created.ToString() + "," + System.DateTime.Now + "," + k.due_amount;
                     graphics.DrawString("Invoice No. : " + pad(k.bill,7) + "                   Partner: " + k.staff_id, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
                     graphics.DrawString("Date: " + pad(k.time.created.ToString("dd/MM/yyyy"),5) + "                     Time: " + k.time.created.ToString().Substring(firstspace(k.time.created.ToString())), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
@@ -289,16 +289,16 @@ namespace JSON_PRINT
                     // bracketed type empty, so the line prints "()".
                     if (k.is_cod.ToUpper() == "Y")
                     {
-                        string tyype = "";
+                        string channel = "";
                         if (k.booking_channel_name.ToLower() == "customer care")
                         {
-                            tyype = "COC";
+                            channel = "COC";
                         }
                         else if (k.booking_channel_name.ToLower() == "olo")
                         {
-                            tyype = "OLO";
+                            channel = "OLO";
                         }
-                        graphics.DrawString("                  CHAI ON CALL ORDER (" + tyype + ")", new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
+                        graphics.DrawString("                  CHAI ON CALL ORDER (" + channel + ")", new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                         Offset = Offset + 20;
                         graphics.DrawString("Order No: " + k.order_no, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                         Offset = Offset + 20;
@@ -472,7 +472,7 @@ namespace JSON_PRINT
                 }
                 // The log line is appended only when the whole page drew without an exception, so
                 // failed prints leave no log entry.
-                savetotext(Application.StartupPath + "/Log/Log.txt", company_header);
+                savetotext(Application.StartupPath + "/Log/Log.txt", logline);
 
             }
             catch (Exception)
