@@ -110,12 +110,12 @@ namespace JSON_PRINT
                     Offset = Offset + 20;
                     graphics.DrawString("                     " + k.store_name + " - " + k.location_name, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
-                    graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
+                    graphics.DrawString("-------------------------------------------", new Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
 
                     // One comma-separated log line per print. Commas inside fields are not
                     // escaped, and DateTime.Now uses the machine's culture format.
-                    logline = "" + "Cardsale" + "," + cs.bill + "," + cs.time + "," + System.DateTime.Now + "," + cs.amount;
+                    logline = "Cardsale" + "," + cs.bill + "," + cs.time + "," + System.DateTime.Now + "," + cs.amount;
 
                     graphics.DrawString("Invoice No. : " + pad(cs.bill,7) + "                   Partner: " + k.staff_id, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
@@ -128,7 +128,7 @@ namespace JSON_PRINT
                     Offset = Offset + 20;
                     if (cs.card_type.ToUpper() == "PPC" || cs.card_type.ToUpper() == "PPA")
                     {
-                        graphics.DrawString("                   " + cs.card_type.ToString().ToUpper() + " " + cs.txn_type.ToString().ToUpper(), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
+                        graphics.DrawString("                   " + cs.card_type.ToUpper() + " " + cs.txn_type.ToUpper(), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                         Offset = Offset + 20;
                         graphics.DrawString("Card No.: " + cs.card_no, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                         Offset = Offset + 20;
@@ -190,10 +190,10 @@ namespace JSON_PRINT
                     Offset = Offset + 20;
                     graphics.DrawString("                     " + k.store_name + " - " + k.location_name, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 13;
-                    graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
+                    graphics.DrawString("-------------------------------------------", new Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
 
-                    logline = "" + "Bill" + "," + k.bill + "," + k.time.created.ToString() + "," + System.DateTime.Now + "," + k.due_amount;
+                    logline = "Bill" + "," + k.bill + "," + k.time.created + "," + System.DateTime.Now + "," + k.due_amount;
                     graphics.DrawString("Invoice No. : " + pad(k.bill,7) + "                   Partner: " + k.staff_id, new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
                     graphics.DrawString("Date: " + pad(k.time.created.ToString("dd/MM/yyyy"),5) + "                     Time: " + k.time.created.ToString().Substring(firstspace(k.time.created.ToString())), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
@@ -202,7 +202,7 @@ namespace JSON_PRINT
                     Offset = Offset + 18;
                     graphics.DrawString("ITEM                                      " + "QTY         " + "AMOUNT", new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 10;
-                    graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
+                    graphics.DrawString("-------------------------------------------", new Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
 
                     // Only as many rows are printed as the shortest of the name, price and
@@ -235,7 +235,7 @@ namespace JSON_PRINT
                         }
                     }
 
-                    graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
+                    graphics.DrawString("-------------------------------------------", new Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
 
                     double discount = 0.0;
@@ -283,7 +283,7 @@ namespace JSON_PRINT
                     graphics.DrawString("                                                                 " + trunc(k.due_amount, 2), new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 13;
 
-                    graphics.DrawString("-------------------------------------------", new System.Drawing.Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
+                    graphics.DrawString("-------------------------------------------", new Font("", 12), new SolidBrush(Color.Black), startX, startY + Offset);
                     Offset = Offset + 20;
                     // In a COD order, a booking channel other than customer care or olo leaves the
                     // bracketed type empty, so the line prints "()".
@@ -348,7 +348,7 @@ namespace JSON_PRINT
                     {
                         // A FREEBIE transaction prints only a header with no card details, whether
                         // the payment type is PPC or PPA.
-                        if(k.card.txn_type.ToString().ToUpper() == "FREEBIE")
+                        if(k.card.txn_type.ToUpper() == "FREEBIE")
                         {
                             graphics.DrawString("                   PPA FREEBIE", new Font("", 8), new SolidBrush(Color.Black), startX, startY + Offset);
                             Offset = Offset + 20;

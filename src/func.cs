@@ -10,10 +10,9 @@ namespace JSON_PRINT
         /// </summary>
         public string readdata(string str)
         {
-            string _dbname = str;
             string _jsondata = "";
 
-            StreamReader SD = new StreamReader(_dbname);
+            StreamReader SD = new StreamReader(str);
 
             // A do-while always reads once, so an empty file still returns a single CRLF instead
             // of an empty string.
