@@ -65,8 +65,8 @@ namespace JSON_PRINT
             Print printer;
             // Any nonzero difference between a file's current and recorded write time, in either
             // direction, counts as a change.
-            bool flag = (File.GetLastWriteTime(Application.StartupPath + "\\bill.txt") - billlastmodifiedtime).ToString() != "00:00:00" | (File.GetLastWriteTime(Application.StartupPath + "\\card_sale.txt") - cardlastmodifiedtime).ToString() != "00:00:00";
-            if (flag)
+            bool changed = (File.GetLastWriteTime(Application.StartupPath + "\\bill.txt") - billlastmodifiedtime).ToString() != "00:00:00" | (File.GetLastWriteTime(Application.StartupPath + "\\card_sale.txt") - cardlastmodifiedtime).ToString() != "00:00:00";
+            if (changed)
             {           
                 try
                 {
@@ -110,16 +110,16 @@ namespace JSON_PRINT
         {
             ManagementScope scope = new ManagementScope(@"\root\cimv2");
             scope.Connect();
-            string str = "";
+            string name = "";
 
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Printer"))
             using (ManagementObjectCollection printers = searcher.Get())
             foreach (ManagementObject queryObj in printers)
             {
-                str = queryObj["Name"].ToString().ToLower();
+                name = queryObj["Name"].ToString().ToLower();
                 // Names are compared in lower case, so only these two printers are checked,
                 // whatever their capitalisation.
-                if (str.Equals("generic / text only") | str.Equals("sii ifd00x (3inch)"))
+                if (name.Equals("generic / text only") | name.Equals("sii ifd00x (3inch)"))
                 {
                     // An offline printer sets errval to 1 and the search continues with the
                     // remaining printers.
